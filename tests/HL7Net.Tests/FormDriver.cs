@@ -1,0 +1,189 @@
+namespace HL7Net.Tests
+{
+    using System;
+    using System.Collections.Generic;
+    using System.IO;
+    using System.Linq;
+    using System.Net;
+    using System.Net.Sockets;
+    using System.Reflection;
+    using System.Text;
+    using System.Threading;
+    using System.Windows.Forms;
+    using Xunit;
+
+    /// <summary>
+    /// A shown Form1 driven through its controls, pumping its message loop while waiting.
+    /// </summary>
+    public sealed class FormDriver : IDisposable
+    {
+        public readonly Form1 Form = new Form1();
+
+        public FormDriver()
+        {
+            Form.Show();
+            Application.DoEvents();
+        }
+
+        public T Find<T>(string name_) where T : Control
+        {
+            return (T)Form.Controls.Find(name_, true)[0];
+        }
+
+        public string this[string name_]
+        {
+            get { return Find<Control>(name_).Text; }
+            set { Find<Control>(name_).Text = value; }
+        }
+
+        public void Click(string name_)
+        {
+            Find<Button>(name_).PerformClick();
+        }
+
+        public void Check(string name_, bool checked_)
+        {
+            Find<CheckBox>(name_).Checked = checked_;
+        }
+
+        public object Field(string name_)
+        {
+            return typeof(Form1).GetField(name_, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form);
+        }
+
+        public bool WaitFor(Func<bool> condition_, int seconds_ = 10)
+        {
+            DateTime until = DateTime.Now.AddSeconds(seconds_);
+            while (!condition_())
+            {
+                if (DateTime.Now > until)
+                {
+                    return false;
+                }
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            return true;
+        }
+
+        public void Pump(int milliseconds_)
+        {
+            DateTime until = DateTime.Now.AddMilliseconds(milliseconds_);
+            WaitFor(() => DateTime.Now > until, 60);
+        }
+
+        /// <summary>
+        /// Sets the wait between send ticks to one second, as a user typing in the box and leaving it.
+        /// </summary>
+        public void FastTicks()
+        {
+            this["tb_WaitTime"] = "1";
+            Assert.True(Form.ValidateChildren());
+        }
+
+        /// <summary>
+        /// Clicks the button and, in the open file dialog that it shows, opens path_.
+        /// </summary>
+        public void ClickAndOpen(string button_, string path_)
+        {
+            WhenDialog("DialogForm", dialog =>
+            {
+                dialog.Controls.OfType<ComboBox>().First(c => c.Text == "").Text = path_;
+                dialog.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
+            });
+            Click(button_);
+        }
+
+        /// <summary>
+        /// Clicks the button and returns the text of the message box that it shows, closing it.
+        /// </summary>
+        public string ClickForMessage(string button_)
+        {
+            string text = null;
+            WhenDialog("MessageBoxForm", dialog =>
+            {
+                text = (string)dialog.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                dialog.Controls.OfType<Button>().First().PerformClick();
+            });
+            Click(button_);
+            return text;
+        }
+
+        private void WhenDialog(string typeName_, Action<Form> action_)
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == typeName_ && f.Visible);
+                if (dialog != null)
+                {
+                    timer.Dispose();
+                    action_(dialog);
+                }
+            };
+            timer.Start();
+        }
+
+        /// <summary>
+        /// Reads from the peer until count_ bytes have come, pumping the form meanwhile.
+        /// </summary>
+        public byte[] Receive(Socket peer_, int count_, int seconds_ = 10)
+        {
+            List<byte> data = new List<byte>();
+            byte[] buffer = new byte[4096];
+            WaitFor(() =>
+            {
+                while (peer_.Available > 0)
+                {
+                    data.AddRange(buffer.Take(peer_.Receive(buffer)));
+                }
+                return data.Count >= count_;
+            }, seconds_);
+            return data.ToArray();
+        }
+
+        /// <summary>
+        /// True when the peer sees the connection closed within the time.
+        /// </summary>
+        public bool SeesClose(Socket peer_)
+        {
+            return WaitFor(() => peer_.Poll(0, SelectMode.SelectRead) && peer_.Available == 0);
+        }
+
+        public Socket Accept(TcpListener listener_)
+        {
+            Assert.True(WaitFor(listener_.Pending));
+            return listener_.AcceptSocket();
+        }
+
+        public static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        public static string TempFile(params string[] lines_)
+        {
+            string path = Path.GetTempFileName();
+            File.WriteAllLines(path, lines_);
+            return path;
+        }
+
+        public static string Text(byte[] data_)
+        {
+            return Encoding.UTF8.GetString(data_);
+        }
+
+        public void Dispose()
+        {
+            Form.m_ServerSocket?.Destroy();
+            Form.m_ClientSocket?.Disconnect(true);
+            Pump(200);
+            Form.Close();
+            Form.Dispose();
+        }
+    }
+}
