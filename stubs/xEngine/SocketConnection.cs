@@ -52,6 +52,10 @@ namespace xEngine.Connector
         /// </summary>
         public void Close()
         {
+            if (m_closing)
+            {
+                return;
+            }
             m_closing = true;
             m_sendQueue.CompleteAdding();
             try

@@ -86,10 +86,11 @@ namespace HL7Net.Tests
         /// </summary>
         public void ClickAndOpen(string button_, string path_)
         {
+            FileDialog ofd = (FileDialog)Field("ofd");
             WhenDialog("DialogForm", dialog =>
             {
-                dialog.Controls.OfType<ComboBox>().First(c => c.Text == "").Text = path_;
-                dialog.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
+                DialogPart<ComboBox>(ofd, "fileNameComboBox").Text = path_;
+                DialogPart<Button>(ofd, "openSaveButton").PerformClick();
             });
             Click(button_);
         }
@@ -107,6 +108,11 @@ namespace HL7Net.Tests
             });
             Click(button_);
             return text;
+        }
+
+        private static T DialogPart<T>(FileDialog dialog_, string name_)
+        {
+            return (T)typeof(FileDialog).GetField(name_, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog_);
         }
 
         private void WhenDialog(string typeName_, Action<Form> action_)
