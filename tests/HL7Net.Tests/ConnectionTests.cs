@@ -1,6 +1,7 @@
 namespace HL7Net.Tests
 {
     using System;
+    using System.Collections.Generic;
     using System.IO;
     using System.Linq;
     using System.Net;
@@ -51,7 +52,9 @@ namespace HL7Net.Tests
         {
             using (FormDriver driver = new FormDriver())
             {
-                Assert.Equal("You must supply both a Remote Server and a Server port", driver.ClickForMessage("btn_RemoteConnect"));
+                List<string> boxes = driver.MessageBoxes();
+                driver.Click("btn_RemoteConnect");
+                Assert.Equal(new[] { "You must supply both a Remote Server and a Server port" }, boxes);
 
                 driver["tb_RemoteServer"] = "127.0.0.1";
                 driver["tb_RemotePort"] = FormDriver.FreePort().ToString();

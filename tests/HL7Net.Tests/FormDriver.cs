@@ -82,32 +82,26 @@ namespace HL7Net.Tests
         }
 
         /// <summary>
-        /// Clicks the button and, in the open file dialog that it shows, opens path_.
+        /// Clicks the button and, in the file dialog that it shows, opens path_. Open is pressed
+        /// once the dialog has had time to load its folder, and again until the dialog closes.
         /// </summary>
         public void ClickAndOpen(string button_, string path_)
         {
             FileDialog ofd = (FileDialog)Field("ofd");
-            WhenDialog("DialogForm", dialog =>
+            int shownTicks = 0;
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 })
             {
-                DialogPart<ComboBox>(ofd, "fileNameComboBox").Text = path_;
-                DialogPart<Button>(ofd, "openSaveButton").PerformClick();
-            });
-            Click(button_);
-        }
-
-        /// <summary>
-        /// Clicks the button and returns the text of the message box that it shows, closing it.
-        /// </summary>
-        public string ClickForMessage(string button_)
-        {
-            string text = null;
-            WhenDialog("MessageBoxForm", dialog =>
-            {
-                text = (string)dialog.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
-                dialog.Controls.OfType<Button>().First().PerformClick();
-            });
-            Click(button_);
-            return text;
+                timer.Tick += (s, e) =>
+                {
+                    if (Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name == "DialogForm" && f.Visible) && ++shownTicks % 8 == 0)
+                    {
+                        DialogPart<ComboBox>(ofd, "fileNameComboBox").Text = path_;
+                        DialogPart<Button>(ofd, "openSaveButton").PerformClick();
+                    }
+                };
+                timer.Start();
+                Click(button_);
+            }
         }
 
         private static T DialogPart<T>(FileDialog dialog_, string name_)
@@ -115,19 +109,24 @@ namespace HL7Net.Tests
             return (T)typeof(FileDialog).GetField(name_, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog_);
         }
 
-        private void WhenDialog(string typeName_, Action<Form> action_)
+        /// <summary>
+        /// From now on closes every message box the form shows; the list gathers their texts.
+        /// </summary>
+        public List<string> MessageBoxes()
         {
+            List<string> texts = new List<string>();
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
-                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == typeName_ && f.Visible);
-                if (dialog != null)
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible);
+                if (box != null)
                 {
-                    timer.Dispose();
-                    action_(dialog);
+                    texts.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+                    box.Controls.OfType<Button>().First().PerformClick();
                 }
             };
             timer.Start();
+            return texts;
         }
 
         /// <summary>
