@@ -64,6 +64,7 @@ namespace HL7Net
         private NotifyIcon notifyIcon1;
 
         ThreadProcImpl m_output;
+        Astm1381 m_astm;
 
         private Form1 frmRef;
         Random lname = new Random();
@@ -101,6 +102,7 @@ namespace HL7Net
             m_Started = false;
             // outPutData runs for the life of the form, and m_Started decides whether it sends.
             m_output = ThreadProcImpl.CreateThread(outPutData);
+            m_astm = new Astm1381(this);
         }
 
         private void SetBalloonTip()
@@ -912,7 +914,10 @@ namespace HL7Net
             }
             else if (rb_Astm.Checked)
             {
-                
+                frmRef.InvokeIfRequired(code =>
+                {
+                    m_astm.OnDataReceived(data, length);
+                });
             }
             else
             {
@@ -1132,8 +1137,8 @@ namespace HL7Net
         }
 
         /// <summary>
-        /// ASTM traffic goes out through the client socket, and a control character is sent as a
-        /// single byte.
+        /// ASTM traffic goes back to the inbound client through the server socket, and a control
+        /// character is sent as a single byte.
         /// </summary>
         void IAstm1381Callback.SendToDevice(eAstmControlChar val_)
         {
@@ -1147,12 +1152,12 @@ namespace HL7Net
 
         private void WriteDataToConnector(Guid guid, eAstmControlChar val_)
         {
-            m_ClientSocket.AsyncWrite(guid, new byte[] { (byte)val_ });
+            m_ServerSocket.AsyncWrite(ServerResourceId, guid, new PacketBuffer(new byte[] { (byte)val_ }, false));
         }
 
         private void WriteDataToConnector(Guid guid, PacketBuffer pb_)
         {
-            m_ClientSocket.AsyncWrite(guid, pb_);
+            m_ServerSocket.AsyncWrite(ServerResourceId, guid, pb_);
         }
 
         #endregion IAstm1381Callback Members
