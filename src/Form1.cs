@@ -378,6 +378,8 @@ namespace HL7Net
                     notifyIcon1.BalloonTipTitle = "HL7 Data";
                     notifyIcon1.BalloonTipText = "HL7 Data Received on." + Environment.NewLine + msgNow;
                     notifyIcon1.BalloonTipIcon = ToolTipIcon.Info;
+                    notifyIcon1.Visible = true;
+                    notifyIcon1.ShowBalloonTip(3000);
                 }
                 writeToInFile(pb_, length_);
             }
@@ -865,17 +867,17 @@ namespace HL7Net
                 {
                     case InboundDataState.None:
                         m_pb = new PacketBuffer();
-                        m_pb.Write(data, length);
                         // The first chunk must hold more than 8 bytes. Its first 9 characters are
                         // taken as the POCT root tag, and the closing tag is built from it:
-                        // "<OBS.R01>" gives "</OBS.R01>". A shorter first chunk leaves the state
-                        // at None, so the next chunk starts a new buffer.
-                        if (m_pb.Length > 8)
+                        // "<OBS.R01>" gives "</OBS.R01>". The chunk then goes through the Receiving
+                        // case, so a message that arrives whole is handled at once. A shorter first
+                        // chunk leaves the state at None, so the next chunk starts a new buffer.
+                        if (length > 8)
                         {
-                            m_PoctHeader = m_pb.GetRangeCopyAsString(0, 9);
+                            m_PoctHeader = System.Text.Encoding.UTF8.GetString(data, 0, 9);
                             m_PoctTerminator = "</" + m_PoctHeader.Substring(1);
-                            int pos = m_pb.GetPatternPosition(0, System.Text.Encoding.UTF8.GetBytes(m_PoctTerminator));
                             m_dataState = InboundDataState.Receiving;
+                            goto case InboundDataState.Receiving;
                         }
                         break;
 
@@ -903,6 +905,8 @@ namespace HL7Net
                                 });
                                 m_ServerSocket.AsyncWrite(ServerResourceId, Guid.NewGuid(), pbAck);
                             }
+                            m_pb = null;
+                            m_dataState = InboundDataState.None;
                         }
                         else
                         {

@@ -37,6 +37,7 @@ namespace HL7Net.Tests
                 Assert.Contains("{VT}MSH|^~\\&|LAB|FAC|LIS|FAC|20250101120000||ORU^R01|MSG0001|P|2.3{CR}", driver["rtb_Inbound"]);
                 Assert.Contains("OBX|1|NM|GLU||5.5|mmol/L{CR}\n{FS}{CR}", driver["rtb_Inbound"]);
                 Assert.Contains("{VT}MSH|^~\\&|LAB|FAC|LIS|FAC|20250101120000||ACK^|MSG0001|P|2.3{CR}", driver["rtb_Inbound"]);
+                Assert.True(((System.Windows.Forms.NotifyIcon)driver.Field("notifyIcon1")).Visible);
 
                 foreach (string chunk in new[] { Message.Substring(0, 20), Message.Substring(20, 50), Message.Substring(70) })
                 {
