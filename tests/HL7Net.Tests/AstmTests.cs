@@ -17,12 +17,8 @@ namespace HL7Net.Tests
 
         private static Socket ListenForAstm(FormDriver driver_)
         {
-            int port = FormDriver.FreePort();
             driver_.Find<System.Windows.Forms.RadioButton>("rb_Astm").Checked = true;
-            driver_["tb_ListenPort"] = port.ToString();
-            driver_.Click("btn_Listen");
-            Socket peer = new TcpClient("127.0.0.1", port).Client;
-            Assert.True(driver_.WaitFor(() => driver_["lbl_InBoundStatus"] == "Connected"));
+            Socket peer = driver_.ListenAndConnect();
             peer.Send(new byte[] { 0x05 });
             Assert.Equal(new byte[] { 0x06 }, driver_.Receive(peer, 1));
             return peer;

@@ -79,9 +79,7 @@ namespace HL7Net.Tests
             string framed = "\vMSH|^~\\&|LAB|FAC|LIS|FAC|20250101120000||ORU^R01|MSG0001|P|2.3\rPID|1||12345\r\x1c\r\n";
             using (FormDriver driver = new FormDriver())
             {
-                driver.FastTicks();
-                driver["tb_RemoteServer"] = "127.0.0.1";
-                driver["tb_RemotePort"] = ((IPEndPoint)listener.LocalEndpoint).Port.ToString();
+                driver.SendTo(listener);
                 driver.Check("ckb_ExpectACK", false);
                 driver.Check("ckb_CreateOutLog", true);
                 driver.ClickAndOpen("btn_SelectFile", file);

@@ -18,6 +18,7 @@ namespace HL7Net.Tests
     public sealed class FormDriver : IDisposable
     {
         public readonly Form1 Form = new Form1();
+        private readonly System.Windows.Forms.Timer m_boxTimer = new System.Windows.Forms.Timer { Interval = 100 };
 
         public FormDriver()
         {
@@ -73,12 +74,28 @@ namespace HL7Net.Tests
         }
 
         /// <summary>
-        /// Sets the wait between send ticks to one second, as a user typing in the box and leaving it.
+        /// Points the outbound side at the listener, with one-second send ticks typed into Wait Time
+        /// as a user would, leaving the box.
         /// </summary>
-        public void FastTicks()
+        public void SendTo(TcpListener listener_)
         {
             this["tb_WaitTime"] = "1";
             Assert.True(Form.ValidateChildren());
+            this["tb_RemoteServer"] = "127.0.0.1";
+            this["tb_RemotePort"] = ((IPEndPoint)listener_.LocalEndpoint).Port.ToString();
+        }
+
+        /// <summary>
+        /// Listens on a free port and connects a peer to it.
+        /// </summary>
+        public Socket ListenAndConnect()
+        {
+            int port = FreePort();
+            this["tb_ListenPort"] = port.ToString();
+            Click("btn_Listen");
+            Socket peer = new TcpClient("127.0.0.1", port).Client;
+            Assert.True(WaitFor(() => this["lbl_InBoundStatus"] == "Connected"));
+            return peer;
         }
 
         /// <summary>
@@ -115,8 +132,7 @@ namespace HL7Net.Tests
         public List<string> MessageBoxes()
         {
             List<string> texts = new List<string>();
-            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
+            m_boxTimer.Tick += (s, e) =>
             {
                 Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible);
                 if (box != null)
@@ -125,7 +141,7 @@ namespace HL7Net.Tests
                     box.Controls.OfType<Button>().First().PerformClick();
                 }
             };
-            timer.Start();
+            m_boxTimer.Start();
             return texts;
         }
 
@@ -184,6 +200,7 @@ namespace HL7Net.Tests
 
         public void Dispose()
         {
+            m_boxTimer.Dispose();
             Form.m_ServerSocket?.Destroy();
             Form.m_ClientSocket?.Disconnect(true);
             Pump(200);

@@ -13,16 +13,6 @@ namespace HL7Net.Tests
         private const string Message = "\vMSH|^~\\&|LAB|FAC|LIS|FAC|20250101120000||ORU^R01|MSG0001|P|2.3\rPID|1||12345||Doe^John||19800101|M\rOBR|1|S1||GLU\rOBX|1|NM|GLU||5.5|mmol/L\r\x1c\r";
         private const string Ack = "\vMSH|^~\\&|LAB|FAC|LIS|FAC|20250101120000||ACK^|MSG0001|P|2.3\rMSA|AA|MSG0001\r\x1c\r\n";
 
-        private static Socket ListenAndConnect(FormDriver driver_)
-        {
-            int port = FormDriver.FreePort();
-            driver_["tb_ListenPort"] = port.ToString();
-            driver_.Click("btn_Listen");
-            Socket peer = new TcpClient("127.0.0.1", port).Client;
-            Assert.True(driver_.WaitFor(() => driver_["lbl_InBoundStatus"] == "Connected"));
-            return peer;
-        }
-
         [Fact]
         public void InboundMessageWholeOrInChunksIsShownAndAutoAcknowledged()
         {
@@ -30,7 +20,7 @@ namespace HL7Net.Tests
             {
                 driver.Check("ckb_AutoAck", true);
                 driver.ClickAndOpen("btn_LoadAckNak", FormDriver.TempFile("MSA|AE|loaded"));
-                Socket peer = ListenAndConnect(driver);
+                Socket peer = driver.ListenAndConnect();
 
                 peer.Send(Encoding.ASCII.GetBytes(Message));
                 Assert.Equal(Ack, FormDriver.Text(driver.Receive(peer, Ack.Length)));
@@ -64,9 +54,7 @@ namespace HL7Net.Tests
             string framed = "\vMSH|^~\\&|LAB|FAC|LIS|FAC|20250101120000||ORU^R01|MSG0001|P|2.3\r\x1c\r\n";
             using (FormDriver driver = new FormDriver())
             {
-                driver.FastTicks();
-                driver["tb_RemoteServer"] = "127.0.0.1";
-                driver["tb_RemotePort"] = ((IPEndPoint)listener.LocalEndpoint).Port.ToString();
+                driver.SendTo(listener);
                 driver.ClickAndOpen("btn_SelectFile", file);
                 driver.ClickAndOpen("btn_SelectFile", file);
                 driver.Click("btn_Start");
@@ -97,9 +85,7 @@ namespace HL7Net.Tests
                 "OBX|1|NM|GLU||5.5|mmol/L");
             using (FormDriver driver = new FormDriver())
             {
-                driver.FastTicks();
-                driver["tb_RemoteServer"] = "127.0.0.1";
-                driver["tb_RemotePort"] = ((IPEndPoint)listener.LocalEndpoint).Port.ToString();
+                driver.SendTo(listener);
                 driver.Check("ckb_ExpectACK", false);
                 driver["tb_Repeat"] = "2";
                 driver.ClickAndOpen("btn_SelectFile", file);

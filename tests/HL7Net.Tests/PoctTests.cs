@@ -13,15 +13,11 @@ namespace HL7Net.Tests
             string hello = "<HEL.R01><HDR><HDR.control_id V=\"1\"/></HDR></HEL.R01>";
             string observation = "<OBS.R01><HDR><HDR.control_id V=\"2\"/></HDR><SVC><PT><OBS><OBS.value V=\"5.5\"/></OBS></PT></SVC></OBS.R01>";
             string ack = "<ACK.R01><HDR><HDR.control_id V = \"4001\"/><HDR.version_id V = \"POCT1\"/><HDR.creation_dttm V = \"2014-04-01T12:12:01+09:00\"/></HDR><ACK><ACK.type_cd V = \"AA\"/><ACK.ack_control_id V = \"10001\"/></ACK></ACK.R01>";
-            int port = FormDriver.FreePort();
             using (FormDriver driver = new FormDriver())
             {
                 driver.Find<System.Windows.Forms.RadioButton>("rb_POCT").Checked = true;
                 driver.Check("ckb_AutoAck", true);
-                driver["tb_ListenPort"] = port.ToString();
-                driver.Click("btn_Listen");
-                Socket peer = new TcpClient("127.0.0.1", port).Client;
-                Assert.True(driver.WaitFor(() => driver["lbl_InBoundStatus"] == "Connected"));
+                Socket peer = driver.ListenAndConnect();
 
                 peer.Send(Encoding.UTF8.GetBytes(hello));
                 Assert.Equal(ack, FormDriver.Text(driver.Receive(peer, ack.Length)));
