@@ -22,11 +22,6 @@ namespace xEngine.Framework
             m_fields = new List<string> { name_ };
         }
 
-        internal string Name
-        {
-            get { return m_fields[0]; }
-        }
-
         internal string GetField(int index_)
         {
             return index_ < m_fields.Count ? m_fields[index_] : string.Empty;
