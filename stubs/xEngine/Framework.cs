@@ -64,7 +64,7 @@ namespace xEngine.Framework
 
         private void Write(LL level_, string text_)
         {
-            if (level_ > m_context.MaxLogLevel || m_context.MaxLogLevel == LL.None)
+            if (level_ > m_context.MaxLogLevel)
             {
                 return;
             }
