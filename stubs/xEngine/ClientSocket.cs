@@ -146,25 +146,19 @@ namespace xEngine.Connector.ClientSocket
             }) { IsBackground = true }.Start();
         }
 
+        /// <summary>
+        /// Closes the connection; OnSocketClosed follows from its receive thread.
+        /// </summary>
         public void Disconnect(bool notify_)
         {
             if (m_connection != null)
             {
-                if (!notify_)
-                {
-                    m_connection.Closed = failed_ => { };
-                }
                 m_connection.Close();
             }
         }
 
         public void AsyncWrite(Guid packetUid_, byte[] data_)
         {
-            if (m_connection == null)
-            {
-                m_callback.OnSocketError(eTransportError.SendFailed, "Not connected");
-                return;
-            }
             m_connection.Send(packetUid_, data_);
         }
 

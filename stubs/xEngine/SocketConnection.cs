@@ -14,7 +14,6 @@ namespace xEngine.Connector
         private readonly Socket m_socket;
         private readonly BlockingCollection<Tuple<Guid, byte[]>> m_sendQueue = new BlockingCollection<Tuple<Guid, byte[]>>();
         private volatile bool m_closing;
-        private int m_ended;
 
         public Action<byte[], int> DataReceived;
         public Action<Guid> PacketSent;
@@ -109,14 +108,10 @@ namespace xEngine.Connector
         }
 
         /// <summary>
-        /// Reports the end of the connection once: Failed when it ended on an error, then Closed.
+        /// Reports the end of the connection: Failed when it ended on an error, then Closed.
         /// </summary>
         private void End(string error_)
         {
-            if (Interlocked.Exchange(ref m_ended, 1) == 1)
-            {
-                return;
-            }
             m_closing = true;
             m_sendQueue.CompleteAdding();
             m_socket.Close();
