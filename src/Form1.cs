@@ -94,6 +94,7 @@ namespace HL7Net
             }
             cb_Starting.SelectedIndex = 0;
             notifyIcon1 = new NotifyIcon();
+            components.Add(notifyIcon1);
 
             m_ClientSocket = null;
             m_ServerSocket = null;

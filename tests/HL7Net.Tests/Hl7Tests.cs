@@ -16,6 +16,7 @@ namespace HL7Net.Tests
         [Fact]
         public void InboundMessageWholeOrInChunksIsShownAndAutoAcknowledged()
         {
+            bool iconDisposed = false;
             using (FormDriver driver = new FormDriver())
             {
                 driver.Check("ckb_AutoAck", true);
@@ -27,7 +28,9 @@ namespace HL7Net.Tests
                 Assert.Contains("{VT}MSH|^~\\&|LAB|FAC|LIS|FAC|20250101120000||ORU^R01|MSG0001|P|2.3{CR}", driver["rtb_Inbound"]);
                 Assert.Contains("OBX|1|NM|GLU||5.5|mmol/L{CR}\n{FS}{CR}", driver["rtb_Inbound"]);
                 Assert.Contains("{VT}MSH|^~\\&|LAB|FAC|LIS|FAC|20250101120000||ACK^|MSG0001|P|2.3{CR}", driver["rtb_Inbound"]);
-                Assert.True(((System.Windows.Forms.NotifyIcon)driver.Field("notifyIcon1")).Visible);
+                System.Windows.Forms.NotifyIcon icon = (System.Windows.Forms.NotifyIcon)driver.Field("notifyIcon1");
+                Assert.True(icon.Visible);
+                icon.Disposed += (s, e) => iconDisposed = true;
 
                 foreach (string chunk in new[] { Message.Substring(0, 20), Message.Substring(20, 50), Message.Substring(70) })
                 {
@@ -43,6 +46,7 @@ namespace HL7Net.Tests
                 Assert.True(driver.WaitFor(() => driver["rtb_Inbound"].Contains("Could not Deserialize received packet:")));
                 Assert.Empty(driver.Receive(peer, 1, 1));
             }
+            Assert.True(iconDisposed);
         }
 
         [Fact]
