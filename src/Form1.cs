@@ -78,6 +78,7 @@ namespace HL7Net
             lbl_RemoteServerStatus.Text = "Closed";
             lbl_InBoundStatus.Text = "Closed";
             btn_SelectFile.Enabled = true;
+            btn_RemoteDisconnect.Enabled = false;
             btn_SendAckNak.Enabled = false;
             btn_Listen.Enabled = true;
             btn_ListenStop.Enabled = false;
@@ -225,7 +226,7 @@ namespace HL7Net
 
         private void btn_ListenStop_Click(object sender, EventArgs e)
         {
-            // ServerResourceId stays Guid.Empty until a client has connected. With no client the
+            // ServerResourceId is Guid.Empty while no client is connected. With no client the
             // buttons are reset here; otherwise OnSocketClosed resets them.
             if (ServerResourceId != Guid.Empty)
             {
@@ -293,6 +294,10 @@ namespace HL7Net
 
         private void btn_SendAckNak_Click(object sender, EventArgs e)
         {
+            if (m_ServerSocket == null)
+            {
+                return;
+            }
             lbl_InBoundStatus.Text = "Sending";
             addToInboundRTB(pb_AckNak, pb_AckNak.Length);
             m_ServerSocket.AsyncWrite(ServerResourceId, Guid.NewGuid(), pb_AckNak);
@@ -374,6 +379,7 @@ namespace HL7Net
                 }
                 if (notify)
                 {
+                    notifyIcon1.Click -= notifyIcon1_Click;
                     notifyIcon1.Click += notifyIcon1_Click;
                     notifyIcon1.Icon = SystemIcons.Information;
                     notifyIcon1.BalloonTipTitle = "HL7 Data";
@@ -519,15 +525,15 @@ namespace HL7Net
         /// <summary>
         /// Repeats 0 queues one unmodified copy. Otherwise the do-while with a post-decrement runs
         /// reps + 1 times, each copy with fresh ids and names, so Repeats 3 queues four packets.
-        /// New packets are added to whatever is already queued. The Repeats text must be an
-        /// integer, because Convert.ToInt32 throws on empty text.
+        /// New packets are added to whatever is already queued. Empty Repeats text counts as 0.
         /// </summary>
         private void btn_SelectFile_Click(object sender, EventArgs e)
         {
             if (ofd.ShowDialog() == DialogResult.OK)
             {
                 m_fileToSend = ofd.FileName;
-                int reps = Convert.ToInt32(tb_Repeat.Text);
+                int reps = 0;
+                int.TryParse(tb_Repeat.Text, out reps);
                 if (reps == 0)
                 {
                     PacketBuffer pb = CreateOutputHL7(ofd.FileName, false);
@@ -761,8 +767,8 @@ namespace HL7Net
         /// <summary>
         /// Connects on its own only when Start was pressed, packets are queued and no client socket
         /// exists. It returns false for this tick because the connect finishes asynchronously, and
-        /// a later tick sends. OnSocketError clears m_ClientSocket so a later tick can try again.
-        /// OnSocketClosed leaves it set, so after a close this branch does not run.
+        /// a later tick sends. OnSocketError and OnSocketClosed clear m_ClientSocket so a later tick
+        /// can connect again.
         /// </summary>
         private bool isClientConnected()
         {
@@ -823,8 +829,6 @@ namespace HL7Net
             frmRef.InvokeIfRequired(code =>
             {
                 lbl_InBoundStatus.Text = "Transport Error: " + error.ToString();
-                m_connected = false;
-                m_dataSent = false;
                 addToInboundRTB("Transport Error: " + error.ToString() + "\n" + message + "\n" + resourceUid.ToString());
             });
             m_log.Error("Transport Error");
@@ -851,6 +855,10 @@ namespace HL7Net
                 lbl_InBoundStatus.Text = "Disconnected";
                 btn_ListenStop.Enabled = false;
                 btn_Listen.Enabled = true;
+                if (resourceUid == ServerResourceId)
+                {
+                    ServerResourceId = Guid.Empty;
+                }
                 addToInboundRTB("Client Socket Closed resurceUid:" + resourceUid.ToString());
             });
         }
@@ -1072,14 +1080,16 @@ namespace HL7Net
             {
                 lbl_RemoteServerStatus.Text = "Closed";
                 addToOutboundRTB("Socket Closed \n");
+                m_ClientSocket = null;
+                btn_RemoteDisconnect.Enabled = false;
                 m_connected = false;
                 m_dataSent = false;
             });
         }
 
         /// <summary>
-        /// Any parsed reply from the remote releases the sender, since both outcomes of the code
-        /// check set ACKReceived.
+        /// Any parsed reply with an MSA segment releases the sender, since both outcomes of the
+        /// code check set ACKReceived. A reply that does not parse, or has no MSA, leaves it held.
         /// </summary>
         void IClientSocketCallback.OnDataReceived(byte[] data, int length)
         {
@@ -1092,7 +1102,10 @@ namespace HL7Net
             xHL7Storage Storage = new xHL7Storage();
             // Showing the buffer advanced its read position, so it is rewound before parsing.
             pb.ReadPosition = 0;
-            Storage.Deserialize(pb, true);
+            if (!Storage.Deserialize(pb, true) || Storage.Header.MSA_Segment == null)
+            {
+                return;
+            }
             if (Storage.Header.MSA_Segment.f01_AcknowledgementCode == "AA")
             {
                 ACKReceived = true;

@@ -28,6 +28,7 @@ namespace HL7Net.Tests
             listener.Start();
             using (FormDriver driver = new FormDriver())
             {
+                driver.Click("btn_RemoteDisconnect");
                 foreach (string host in new[] { "127.0.0.1", "localhost" })
                 {
                     driver["rtb_Outbound"] = "";
@@ -89,6 +90,13 @@ namespace HL7Net.Tests
                 Assert.Equal(framed, FormDriver.Text(driver.Receive(peer, framed.Length)));
                 Assert.True(driver.WaitFor(() => driver["lbl_RemoteServerStatus"] == "Data Sent"));
                 Assert.Contains("{VT}MSH|^~\\&|LAB", driver["rtb_Outbound"]);
+
+                driver["tb_ListenPort"] = ((IPEndPoint)listener.LocalEndpoint).Port.ToString();
+                driver.Click("btn_Listen");
+                Assert.Contains("Transport Error: ListenFailed", driver["rtb_Inbound"]);
+                driver["tb_Repeat"] = "";
+                driver.ClickAndOpen("btn_SelectFile", file);
+                Assert.Equal(framed, FormDriver.Text(driver.Receive(peer, framed.Length)));
                 driver.Click("btn_Stop");
                 Assert.Contains("Connecting to Host", NewestLog("out-"));
 
@@ -99,6 +107,9 @@ namespace HL7Net.Tests
                 driver.Check("ckb_Disconnect", true);
                 driver.Click("btn_Start");
                 Assert.True(driver.SeesClose(peer));
+                Socket next = driver.Accept(listener);
+                Assert.Equal(framed, FormDriver.Text(driver.Receive(next, framed.Length)));
+                Assert.True(driver.SeesClose(next));
             }
             listener.Stop();
         }
@@ -110,6 +121,10 @@ namespace HL7Net.Tests
             string ackFile = FormDriver.TempFile("MSH|^~\\&|LIS|FAC|LAB|FAC|20250101120000||ACK^|1|P|2.3", "MSA|AA|MSG0001");
             using (FormDriver driver = new FormDriver())
             {
+                driver.ClickAndOpen("btn_LoadAckNak", ackFile);
+                driver.Click("btn_SendAckNak");
+                Assert.Equal("Closed", driver["lbl_InBoundStatus"]);
+
                 driver["tb_ListenPort"] = port.ToString();
                 driver.Check("ckb_CreateInLog", true);
                 driver.Click("btn_Listen");
@@ -119,7 +134,6 @@ namespace HL7Net.Tests
                 Assert.True(driver.WaitFor(() => driver["lbl_InBoundStatus"] == "Connected"));
                 Assert.Contains("Clent Connected resurceUid:", driver["rtb_Inbound"]);
 
-                driver.ClickAndOpen("btn_LoadAckNak", ackFile);
                 driver.Click("btn_SendAckNak");
                 string ack = "\vMSH|^~\\&|LIS|FAC|LAB|FAC|20250101120000||ACK^|1|P|2.3\rMSA|AA|MSG0001\r\x1c\r\n";
                 Assert.Equal(ack, FormDriver.Text(driver.Receive(peer, ack.Length)));

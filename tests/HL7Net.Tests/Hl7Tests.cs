@@ -65,6 +65,7 @@ namespace HL7Net.Tests
 
                 Socket peer = driver.Accept(listener);
                 Assert.Equal(framed, FormDriver.Text(driver.Receive(peer, framed.Length)));
+                peer.Send(Encoding.ASCII.GetBytes("\vMSH|^~\\&|LIS|FAC|LAB|FAC|20250101120000||ACK^|1|P|2.3\r\x1c\r\n"));
                 Assert.Empty(driver.Receive(peer, 1, 3));
 
                 peer.Send(Encoding.ASCII.GetBytes(Ack));
