@@ -325,7 +325,6 @@ namespace HL7Net
             {
                 rtb_Inbound.Clear();
             }
-            string hl7 = pb_.GetRangeCopyAsString(0, length_);
             char stch = (char)eAstmControlChar.VT;
 
             bool notify = false;
@@ -563,7 +562,6 @@ namespace HL7Net
                     pb.Write(eAstmControlChar.CR);
                 }
             }
-            string fileText = pb.GetRangeCopyAsString(0, pb.Length);
 
             // Substitution needs a parsed PID. The first patient gets new ids, names and a birth
             // date. The message is then serialized into a new buffer that replaces the file text.
@@ -869,7 +867,6 @@ namespace HL7Net
         /// </summary>
         void IServerSocketCallback.OnDataReceived(Guid resourceUid, byte[] data, int length)
         {
-            string h7 = System.Text.Encoding.UTF8.GetString(data);
             if (rb_POCT.Checked)
             {
                 switch (m_dataState)
@@ -939,7 +936,6 @@ namespace HL7Net
                     case InboundDataState.None:
                         m_pb = new PacketBuffer();
                         m_pb.Write(data, length);
-                        string str = m_pb.GetRangeCopyAsString(0, m_pb.Length);
                         // 0x1c 0x0d is FS followed by CR, the trailer of a framed HL7 message.
                         // Until it appears the chunk is kept and the call returns without parsing.
                         int pos_ = m_pb.GetPatternPosition(0, new byte[] { 0x1c, 0x0d });
@@ -951,7 +947,6 @@ namespace HL7Net
                         break;
                     case InboundDataState.Receiving:
                         m_pb.Write(data, length);
-                        string str1 = m_pb.GetRangeCopyAsString(0, m_pb.Length);
                         int pos1 = m_pb.GetPatternPosition(0, new byte[] { 0x1c, 0x0d });
                         if (pos1 < 0)
                         {
@@ -984,7 +979,6 @@ namespace HL7Net
                             // The ACK reuses the received MSH with message type "ACK^" and MSH-15
                             // and MSH-16 blanked. Its MSA carries "AA" and echoes the received
                             // control id.
-                            xHL7Header hdrMod = new xHL7Header(storage_);
                             storage_.Header = Storage.Header.Clone(Storage);
                             storage_.Header.f09_MessageType = "ACK^";
                             storage_.Header.f15_AcceptAckType = string.Empty;
@@ -1236,7 +1230,6 @@ namespace HL7Net
                         ACKReceived = false;
                         lbl_RemoteServerStatus.Text = "Writing Data";
                         addToOutboundRTB(pb, pb.Length);
-                        string hl7 = pb.GetRangeCopyAsString(0, pb.Length);
                         m_ClientSocket.AsyncWrite(Guid.NewGuid(), pb);
                         if (ckb_ExpectACK.Checked)
                         {
