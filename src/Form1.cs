@@ -337,7 +337,7 @@ namespace HL7Net
                 }
 
                 // The balloon text is set only when the buffer holds the FS CR trailer.
-                int pos = pb_.GetPatternPosition(0, new byte[] { 0x1c, 0x0d });
+                int pos = pb_.GetPatternPosition(0, new byte[] { (byte)eAstmControlChar.FS, (byte)eAstmControlChar.CR });
                 if (pos != -1)
                 {
                     notify = true;
@@ -936,9 +936,9 @@ namespace HL7Net
                     case InboundDataState.None:
                         m_pb = new PacketBuffer();
                         m_pb.Write(data, length);
-                        // 0x1c 0x0d is FS followed by CR, the trailer of a framed HL7 message.
+                        // FS followed by CR is the trailer of a framed HL7 message.
                         // Until it appears the chunk is kept and the call returns without parsing.
-                        int pos_ = m_pb.GetPatternPosition(0, new byte[] { 0x1c, 0x0d });
+                        int pos_ = m_pb.GetPatternPosition(0, new byte[] { (byte)eAstmControlChar.FS, (byte)eAstmControlChar.CR });
                         if (pos_ < 0)
                         {
                             m_dataState = InboundDataState.Receiving;
@@ -947,7 +947,7 @@ namespace HL7Net
                         break;
                     case InboundDataState.Receiving:
                         m_pb.Write(data, length);
-                        int pos1 = m_pb.GetPatternPosition(0, new byte[] { 0x1c, 0x0d });
+                        int pos1 = m_pb.GetPatternPosition(0, new byte[] { (byte)eAstmControlChar.FS, (byte)eAstmControlChar.CR });
                         if (pos1 < 0)
                         {
                             m_dataState = InboundDataState.Receiving;
