@@ -553,7 +553,7 @@ namespace HL7Net
         private PacketBuffer CreateOutputHL7(string filename, bool modify)
         {
             PacketBuffer pb = new PacketBuffer();
-            using (StreamReader sr = new StreamReader(ofd.FileName))
+            using (StreamReader sr = new StreamReader(filename))
             {
                 String line;
                 while ((line = sr.ReadLine()) != null)
@@ -625,9 +625,9 @@ namespace HL7Net
         private string incrText(TextBox tb)
         {
             string ret = tb.Text;
-            int mrn = Convert.ToInt32(tb.Text);
-            mrn++;
-            tb.Text = mrn.ToString();
+            int value = Convert.ToInt32(tb.Text);
+            value++;
+            tb.Text = value.ToString();
             return ret;
         }
 
@@ -788,7 +788,7 @@ namespace HL7Net
         /// outstanding. Once something has been sent with "Disconnect after complete" checked, it
         /// drops the connection and skips the tick. OnSocketClosed clears m_dataSent again.
         /// </summary>
-        private bool shouldDisconnect()
+        private bool isReadyForNextPacket()
         {
             if (!m_Started)
             {
@@ -956,11 +956,11 @@ namespace HL7Net
                         break;
                 }
 
-                // Storage holds the parsed message. storage_ receives the cloned header that
+                // Storage holds the parsed message. ackStorage receives the cloned header that
                 // becomes the ACK.
                 xHL7Storage Storage = new xHL7Storage();
                 bool deser = true;
-                xHL7Storage storage_ = new xHL7Storage();
+                xHL7Storage ackStorage = new xHL7Storage();
                 if (!Storage.Deserialize(m_pb, true))
                 {
                     deser = false;
@@ -979,19 +979,19 @@ namespace HL7Net
                             // The ACK reuses the received MSH with message type "ACK^" and MSH-15
                             // and MSH-16 blanked. Its MSA carries "AA" and echoes the received
                             // control id.
-                            storage_.Header = Storage.Header.Clone(Storage);
-                            storage_.Header.f09_MessageType = "ACK^";
-                            storage_.Header.f15_AcceptAckType = string.Empty;
-                            storage_.Header.f16_ApplicationAckType = string.Empty;
-                            storage_.Header.TrimBlankFields = true;
-                            xHL7MSA msa = new xHL7MSA(storage_);
+                            ackStorage.Header = Storage.Header.Clone(Storage);
+                            ackStorage.Header.f09_MessageType = "ACK^";
+                            ackStorage.Header.f15_AcceptAckType = string.Empty;
+                            ackStorage.Header.f16_ApplicationAckType = string.Empty;
+                            ackStorage.Header.TrimBlankFields = true;
+                            xHL7MSA msa = new xHL7MSA(ackStorage);
                             msa.f01_AcknowledgementCode = "AA";
                             msa.f02_MessageControlId = Storage.Header.f10_MessageControlId;
-                            storage_.Header.MSA_Segment = msa;
+                            ackStorage.Header.MSA_Segment = msa;
 
                             lbl_InBoundStatus.Text = "Sending";
                             PacketBuffer pbSerialized = new PacketBuffer();
-                            pbSerialized = storage_.Serialize(pbSerialized);
+                            pbSerialized = ackStorage.Serialize(pbSerialized);
                             // The auto ACK replaces pb_AckNak, so Send Ack/Nak afterwards resends
                             // this ACK rather than a loaded file.
                             pb_AckNak = new PacketBuffer();
@@ -1214,7 +1214,7 @@ namespace HL7Net
 
                 frmRef.InvokeIfRequired(code =>
                 {
-                    shouldContinue = this.shouldDisconnect();
+                    shouldContinue = this.isReadyForNextPacket();
                 });
                 if (shouldContinue == false)
                 {
